@@ -268,6 +268,7 @@ namespace PrisaVan.SermonTracker
 		public MainForm()
 		{
 			InitializeComponent();
+			Program.HandHelpToControls(this, this.MainForm_HelpRequested);
 		}
 
 		/// <summary>

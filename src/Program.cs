@@ -177,6 +177,25 @@ namespace PrisaVan.SermonTracker
             brush.Dispose();
         }
 
+        /// <summary>
+        /// On Windows a control with no HelpRequested handler hands F1 on to its parent, so the
+        /// form's handler answers for every control on it. Mono's controls don't, so the form's
+        /// handler is given to each control below it, also to those added later.
+        /// </summary>
+        public static void HandHelpToControls(Control parent, HelpEventHandler handler)
+        {
+            parent.ControlAdded += delegate(object sender, ControlEventArgs e)
+            {
+                e.Control.HelpRequested += handler;
+                HandHelpToControls(e.Control, handler);
+            };
+            foreach (Control child in parent.Controls)
+            {
+                child.HelpRequested += handler;
+                HandHelpToControls(child, handler);
+            }
+        }
+
         public static void StartHelp(string bookmark)
         {
            PROCESS_INFORMATION info = new PROCESS_INFORMATION();

@@ -241,6 +241,7 @@ namespace PrisaVan.SermonTracker
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            Program.HandHelpToControls(this, this.ScriptureBuilderDialog_HelpRequested);
 
             // Starts the text box with the reference passed in by the caller.
             txtScripture.Text = scripture;

@@ -53,6 +53,7 @@ namespace PrisaVan.SermonTracker
 		public SermonForm(PrisaVan.SermonTracker.Data.SermonData data)
 		{				
 			InitializeComponent();			
+			Program.HandHelpToControls(this, this.SermonForm_HelpRequested);
 			_data = data;
 			_dirty = false;
 		}

@@ -7,8 +7,6 @@ using PrisaVan.SermonTracker.Properties;
 
 namespace PrisaVan.SermonTracker
 {
-	public delegate void SpeakerPanelEventHandler( object sender, SpeakerOperationEventArgs e );
-
 	/// <summary>
 	/// One row with a speaker name and a button whose caption, Add or Remove, says what a click
 	/// asks for.

@@ -127,6 +127,7 @@ namespace PrisaVan.SermonTracker
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            Program.HandHelpToControls(this, this.SpeakersDialog_HelpRequested);
         }
 
         private void PopulateSpeakers()
