@@ -191,6 +191,7 @@ namespace PrisaVan.SermonTracker
 			// 
 			this.mnuAllSermons.Checked = true;
 			this.mnuAllSermons.Text = "All Sermons";
+			this.mnuAllSermons.Click += new System.EventHandler(this.mnuFilterBy_Click);
 			// 
 			// menuItem1
 			// 
@@ -199,14 +200,17 @@ namespace PrisaVan.SermonTracker
 			// mnuBookmarked
 			// 
 			this.mnuBookmarked.Text = "Bookmarked";
+			this.mnuBookmarked.Click += new System.EventHandler(this.mnuFilterBy_Click);
 			// 
 			// mnuScriptures
 			// 
 			this.mnuScriptures.Text = "Scriptures";
+			this.mnuScriptures.Click += new System.EventHandler(this.mnuFilterBy_Click);
 			// 
 			// mnuNotes
 			// 
 			this.mnuNotes.Text = "Notes";
+			this.mnuNotes.Click += new System.EventHandler(this.mnuFilterBy_Click);
 			// 
 			// menuItem2
 			// 
@@ -477,20 +481,34 @@ namespace PrisaVan.SermonTracker
 		}
 
 		/// <summary>
-		/// Enable/Disable menuitems based on selection state
+		/// Any of the Filter By items: checks it, stores the choice and reloads the list.
+		/// </summary>
+		private void mnuFilterBy_Click(object sender, System.EventArgs e)
+		{
+			MenuItem item = (MenuItem)sender;
+			if (!item.Checked)
+			{
+				SetFilterByCheck(item);
+				Program.SetRegistryValue("FilterBy", GetFilterBy());
+				PopulateList();
+			}
+		}
+
+		/// <summary>
+		/// Enable/Disable menuitems based on the ticked rows
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
 		private void mnuEdit_Popup(object sender, System.EventArgs e)
 		{
-			bool selected = (lvSermons.SelectedIndices.Count > 0);
+			bool selected = (lvSermons.CheckedIndices.Count > 0);
 			mnuClear.Enabled = selected;
 			mnuCut.Enabled = selected;
 			mnuCopy.Enabled = selected;
 			mnuDelete.Enabled = selected;
-			// Select All is disabled when every item is selected, and also when the list is empty,
+			// Select All is disabled when every item is ticked, and also when the list is empty,
 			// because 0 equals 0.
-			mnuSelectAll.Enabled = !(lvSermons.SelectedIndices.Count == lvSermons.Items.Count);
+			mnuSelectAll.Enabled = !(lvSermons.CheckedIndices.Count == lvSermons.Items.Count);
 
 			IDataObject data = Clipboard.GetDataObject();
 			// Paste is only offered when the clipboard can supply text, with conversion allowed.
@@ -501,7 +519,7 @@ namespace PrisaVan.SermonTracker
 		{
 			// The record is taken before copying, and the copy runs before Delete so its text is
 			// on the clipboard first.
-			Data.SermonData data = (Data.SermonData)lvSermons.Items[lvSermons.SelectedIndices[0]].Tag;
+			Data.SermonData data = (Data.SermonData)lvSermons.Items[lvSermons.CheckedIndices[0]].Tag;
 			mnuCopy_Click(sender, e);
 			data.Delete();
 			PopulateList();
@@ -509,8 +527,8 @@ namespace PrisaVan.SermonTracker
 
 		private void mnuCopy_Click(object sender, System.EventArgs e)
 		{
-			// Only the first selected item is copied.
-			Data.SermonData data = (Data.SermonData)lvSermons.Items[lvSermons.SelectedIndices[0]].Tag;
+			// Only the first ticked item is copied.
+			Data.SermonData data = (Data.SermonData)lvSermons.Items[lvSermons.CheckedIndices[0]].Tag;
 			Clipboard.SetDataObject(data.ToString());
 		}
 
@@ -524,10 +542,14 @@ namespace PrisaVan.SermonTracker
 				string[] data = s.Split(',');
 
 				// The text must split into exactly six comma-separated fields: title, scriptures,
-				// speaker, date, bookmarked, notes. Any other count is ignored, so a comma inside
-				// a field stops the paste.
+				// speaker, date, bookmarked, notes, each in the double quotes that Copy writes.
+				// Any other count is ignored, so a comma inside a field stops the paste.
 				if(data.Length == 6)
 				{
+					for(int i = 0; i < data.Length; i++)
+						data[i] = data[i].Trim('"');
+
+
 					Data.SermonData newData = new Data.SermonData(Program.GetConnectionString());
 					newData.Title = data[0];
 					newData.Scriptures = data[1];
@@ -565,7 +587,7 @@ namespace PrisaVan.SermonTracker
 		private void mnuDelete_Click(object sender, System.EventArgs e)
 		{
 			DialogResult result = MessageBox.Show(
-				String.Format(Properties.Resources.DeleteText, lvSermons.SelectedIndices.Count),
+				String.Format(Properties.Resources.DeleteText, lvSermons.CheckedIndices.Count),
 				Properties.Resources.DeleteCaption,
 				MessageBoxButtons.YesNo,
 				MessageBoxIcon.Question,
@@ -573,11 +595,11 @@ namespace PrisaVan.SermonTracker
 
 			if(result == DialogResult.Yes)
 			{
-				// Every selected record is deleted before the single reload, so the selected
+				// Every ticked record is deleted before the single reload, so the ticked
 				// indices stay valid during the loop.
-				for(int i = 0; i < lvSermons.SelectedIndices.Count; i++)
+				for(int i = 0; i < lvSermons.CheckedIndices.Count; i++)
 				{
-					Data.SermonData data = (Data.SermonData)lvSermons.Items[lvSermons.SelectedIndices[i]].Tag;
+					Data.SermonData data = (Data.SermonData)lvSermons.Items[lvSermons.CheckedIndices[i]].Tag;
 					data.Delete();
 				}
 

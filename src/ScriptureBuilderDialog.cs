@@ -106,6 +106,7 @@ namespace PrisaVan.SermonTracker
             // mnuUndo
             // 
             this.mnuUndo.Text = "Undo";
+            this.mnuUndo.Click += new System.EventHandler(this.mnuUndo_Click);
             // 
             // menuItem1
             // 
@@ -114,14 +115,17 @@ namespace PrisaVan.SermonTracker
             // mnuCut
             // 
             this.mnuCut.Text = "Cut";
+            this.mnuCut.Click += new System.EventHandler(this.mnuCut_Click);
             // 
             // mnuCopy
             // 
             this.mnuCopy.Text = "Copy";
+            this.mnuCopy.Click += new System.EventHandler(this.mnuCopy_Click);
             // 
             // mnuPaste
             // 
             this.mnuPaste.Text = "Paste";
+            this.mnuPaste.Click += new System.EventHandler(this.mnuPaste_Click);
             // 
             // menuItem2
             // 
@@ -130,10 +134,12 @@ namespace PrisaVan.SermonTracker
             // mnuSelectAll
             // 
             this.mnuSelectAll.Text = "Select All";
+            this.mnuSelectAll.Click += new System.EventHandler(this.mnuSelectAll_Click);
             // 
             // mnuClear
             // 
             this.mnuClear.Text = "Clear";
+            this.mnuClear.Click += new System.EventHandler(this.mnuClear_Click);
             // 
             // label1
             // 
@@ -373,6 +379,46 @@ namespace PrisaVan.SermonTracker
             }
             mnuPaste.Enabled = enable;
             mnuClear.Enabled = (txtScripture.TextLength > 0);
+        }
+
+        private void mnuUndo_Click(object sender, System.EventArgs e)
+        {
+            txtScripture.Undo();
+        }
+
+        private void mnuCut_Click(object sender, System.EventArgs e)
+        {
+            mnuCopy_Click(sender, e);
+            // Cut is enabled only with a selection, so Clear removes just that text.
+            mnuClear_Click(sender, e);
+        }
+
+        private void mnuCopy_Click(object sender, System.EventArgs e)
+        {
+            Clipboard.SetDataObject(txtScripture.SelectedText);
+        }
+
+        private void mnuPaste_Click(object sender, System.EventArgs e)
+        {
+            IDataObject clipData = Clipboard.GetDataObject();
+            txtScripture.SelectedText = (string)clipData.GetData(DataFormats.StringFormat, true);
+        }
+
+        private void mnuSelectAll_Click(object sender, System.EventArgs e)
+        {
+            txtScripture.SelectAll();
+        }
+
+        private void mnuClear_Click(object sender, System.EventArgs e)
+        {
+            if (txtScripture.SelectedText != string.Empty)
+            {
+                txtScripture.SelectedText = string.Empty;
+            }
+            else
+            {
+                txtScripture.Text = string.Empty;
+            }
         }
 
         private void ScriptureBuilderDialog_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)

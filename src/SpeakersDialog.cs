@@ -139,12 +139,13 @@ namespace PrisaVan.SermonTracker
             // Layout is held off while every panel is added, then resumed once at the end.
             this.SuspendLayout();
 
-            // clear the panel and remove the controls as we will re-add them
-            foreach (System.Windows.Forms.Control objCtl in pnlSpeakers.Controls)
+            // clear the panel and remove the controls as we will re-add them; the walk is over a
+            // copy, as removing from the collection being walked would skip every other control
+            foreach (System.Windows.Forms.Control objCtl in new System.Collections.ArrayList(pnlSpeakers.Controls))
             {
                 if (objCtl.GetType() == typeof(SpeakerPanel))
                 {
-                    this.Controls.Remove(objCtl);
+                    this.pnlSpeakers.Controls.Remove(objCtl);
                     objCtl.Dispose();
                 }
             }
@@ -279,23 +280,23 @@ namespace PrisaVan.SermonTracker
         }
 
         /// <summary>
-        /// Enables Add All if any panel has Operation Remove, and Remove All if any has Operation
-        /// Add. The loop stops as soon as both are known.
+        /// Enables Add All if any panel has Operation Add, and Remove All if any has Operation
+        /// Remove. The loop stops as soon as both are known.
         /// </summary>
         private void mnuMenu_Popup(object sender, System.EventArgs e)
         {
             bool showAdd = false;
             bool showRemove = false;
-            foreach (System.Windows.Forms.Control objCtl in this.Controls)
+            foreach (System.Windows.Forms.Control objCtl in this.pnlSpeakers.Controls)
             {
                 if (objCtl.GetType() == typeof(SpeakerPanel))
                 {
                     SpeakerPanel speaker = (SpeakerPanel)objCtl;
-                    if (speaker.Operation == SpeakerOperationType.Remove)
+                    if (speaker.Operation == SpeakerOperationType.Add)
                     {
                         showAdd = true;
                     }
-                    if (speaker.Operation == SpeakerOperationType.Add)
+                    if (speaker.Operation == SpeakerOperationType.Remove)
                     {
                         showRemove = true;
                     }
@@ -314,12 +315,12 @@ namespace PrisaVan.SermonTracker
 
         private void mnuAddAll_Click(object sender, System.EventArgs e)
         {
-            SetSpeakerAccess(SpeakerOperationType.Remove);
+            SetSpeakerAccess(SpeakerOperationType.Add);
         }
 
         private void mnuRemoveAll_Click(object sender, System.EventArgs e)
         {
-            SetSpeakerAccess(SpeakerOperationType.Add);
+            SetSpeakerAccess(SpeakerOperationType.Remove);
         }
 
         /// <summary>
@@ -329,7 +330,7 @@ namespace PrisaVan.SermonTracker
         private void SetSpeakerAccess(SpeakerOperationType operation)
         {
             this.SuspendLayout();
-            foreach (System.Windows.Forms.Control objCtl in this.Controls)
+            foreach (System.Windows.Forms.Control objCtl in this.pnlSpeakers.Controls)
             {
                 if (objCtl.GetType() == typeof(SpeakerPanel))
                 {

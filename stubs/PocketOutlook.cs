@@ -1,7 +1,7 @@
 // Stand-in for the device's contact store (Microsoft.WindowsMobile.PocketOutlook), with just the
 // members SermonTracker calls. The contacts live in Contacts.txt beside the program, one a line:
-// FileAs, a tab, then the comma-separated categories. A session reads the file when it opens and
-// Contact.Update writes it back.
+// FileAs, a tab, then the comma-separated categories. A session reads the file each time its
+// Contacts are asked for, so it sees what another session saved, and Contact.Update writes it back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,16 +13,9 @@ namespace Microsoft.WindowsMobile.PocketOutlook
 {
     public class OutlookSession : IDisposable
     {
-        private readonly ContactFolder _contacts;
-
-        public OutlookSession()
-        {
-            _contacts = new ContactFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Contacts.txt"));
-        }
-
         public ContactFolder Contacts
         {
-            get { return _contacts; }
+            get { return new ContactFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Contacts.txt")); }
         }
 
         public void Dispose()

@@ -268,7 +268,7 @@ namespace PrisaVan.SermonTracker.Data
 
                 conn.Open();
 
-                String select = "Select speaker_oid, sermon_title, sermon_date, sermon_scriptures, sermon_notes, bookmarked From SermonData Where sermon_id = @id";
+                String select = "Select speaker_oid, sermon_title, sermon_date, sermon_scripture, sermon_notes, bookmarked From SermonData Where sermon_id = @id";
                 SqlCeCommand cmd = conn.CreateCommand();
 
                 cmd.CommandType = CommandType.Text;
@@ -424,9 +424,9 @@ namespace PrisaVan.SermonTracker.Data
         /// <returns>A CSV string representation of the sermon.</returns>
         public override string ToString()
         {
-            // Fields are wrapped in double quotes without escaping, so quotes or commas inside a
-            // value pass through unchanged. Example output: "Title","John 3:16","Smith,
-            // Ann","True","notes".
+            // The six fields that Paste reads, wrapped in double quotes without escaping, so quotes
+            // or commas inside a value pass through unchanged. Example output: "Title","John
+            // 3:16","Pastor Tom","12/13/2026 10:00:00 AM","True","notes".
             StringBuilder sb = new StringBuilder();
 
             //
@@ -448,6 +448,13 @@ namespace PrisaVan.SermonTracker.Data
             sb.Append("\"");
             if (_speaker != null)
                 sb.Append(_speaker.FileAs);
+            sb.Append("\"");
+            sb.Append(",");
+
+            //
+            // date
+            sb.Append("\"");
+            sb.Append(_date.ToString());
             sb.Append("\"");
             sb.Append(",");
 
