@@ -424,7 +424,7 @@ namespace PrisaVan.SermonTracker
             // 
             this.cmdRegister.Location = new System.Drawing.Point(91, 118);
             this.cmdRegister.Name = "cmdRegister";
-            this.cmdRegister.Size = new System.Drawing.Size(72, 20);
+            this.cmdRegister.Size = new System.Drawing.Size(72, 22);
             this.cmdRegister.TabIndex = 8;
             this.cmdRegister.Text = "Register";
             this.cmdRegister.Click += new System.EventHandler(this.cmdRegister_Click);

@@ -511,8 +511,9 @@ namespace PrisaVan.SermonTracker
 			mnuSelectAll.Enabled = !(lvSermons.CheckedIndices.Count == lvSermons.Items.Count);
 
 			IDataObject data = Clipboard.GetDataObject();
-			// Paste is only offered when the clipboard can supply text, with conversion allowed.
-			mnuPaste.Enabled = data.GetDataPresent(DataFormats.StringFormat, true);
+			// Paste is only offered when the clipboard can supply text, with conversion allowed; an
+			// empty clipboard gives no data object.
+			mnuPaste.Enabled = data != null && data.GetDataPresent(DataFormats.StringFormat, true);
 		}
 
 		private void mnuCut_Click(object sender, System.EventArgs e)

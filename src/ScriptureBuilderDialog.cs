@@ -175,7 +175,7 @@ namespace PrisaVan.SermonTracker
             // 
             this.cmdInsertOld.Location = new System.Drawing.Point(5, 118);
             this.cmdInsertOld.Name = "cmdInsertOld";
-            this.cmdInsertOld.Size = new System.Drawing.Size(72, 20);
+            this.cmdInsertOld.Size = new System.Drawing.Size(72, 22);
             this.cmdInsertOld.TabIndex = 6;
             this.cmdInsertOld.Text = "Insert";
             this.cmdInsertOld.Click += new System.EventHandler(this.cmdInsertOld_Click);
@@ -206,7 +206,7 @@ namespace PrisaVan.SermonTracker
             // 
             this.cmdInsertNew.Location = new System.Drawing.Point(125, 118);
             this.cmdInsertNew.Name = "cmdInsertNew";
-            this.cmdInsertNew.Size = new System.Drawing.Size(72, 20);
+            this.cmdInsertNew.Size = new System.Drawing.Size(72, 22);
             this.cmdInsertNew.TabIndex = 9;
             this.cmdInsertNew.Text = "Insert";
             this.cmdInsertNew.Click += new System.EventHandler(this.cmdInsertNew_Click);

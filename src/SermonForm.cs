@@ -428,7 +428,7 @@ namespace PrisaVan.SermonTracker
             // 
             this.cmdBuild.Location = new System.Drawing.Point(209, 33);
             this.cmdBuild.Name = "cmdBuild";
-            this.cmdBuild.Size = new System.Drawing.Size(28, 20);
+            this.cmdBuild.Size = new System.Drawing.Size(28, 22);
             this.cmdBuild.TabIndex = 13;
             this.cmdBuild.Text = "...";
             this.cmdBuild.Click += new System.EventHandler(this.cmdBuild_Click);

@@ -56,7 +56,7 @@ namespace PrisaVan.SermonTracker
             // 
             this.cmdOperation.Location = new System.Drawing.Point(3, 3);
             this.cmdOperation.Name = "cmdOperation";
-            this.cmdOperation.Size = new System.Drawing.Size(72, 20);
+            this.cmdOperation.Size = new System.Drawing.Size(72, 22);
             this.cmdOperation.TabIndex = 2;
             this.cmdOperation.Text = "button1";
             this.cmdOperation.Click += new System.EventHandler(this.cmdOperation_Click);

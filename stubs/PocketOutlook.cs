@@ -33,7 +33,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
             _file = file;
             if (File.Exists(file))
             {
-                foreach (string line in File.ReadAllLines(file, Encoding.UTF8))
+                foreach (string line in File.ReadAllLines(file))
                 {
                     if (line.Length == 0)
                         continue;
@@ -53,7 +53,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
             StringBuilder text = new StringBuilder();
             foreach (Contact contact in _items)
                 text.Append(contact.FileAs).Append('\t').Append(contact.Categories).Append('\n');
-            File.WriteAllText(_file, text.ToString(), Encoding.UTF8);
+            File.WriteAllText(_file, text.ToString());
         }
     }
 

@@ -13,6 +13,9 @@ namespace PrisaVan.SermonTracker.Tests
             Sermon("Two", "2026-01-02");
             using (MainForm main = Start())
             {
+                Clipboard.Clear();
+                Popup(main, "mnuEdit");
+                Assert.False(Get<MenuItem>(main, "mnuPaste").Enabled);
                 Click(main, "mnuSelectAll");
                 Assert.All(List(main).Items.Cast<ListViewItem>(), item => Assert.True(item.Checked));
                 Popup(main, "mnuEdit");
