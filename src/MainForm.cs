@@ -550,7 +550,6 @@ namespace PrisaVan.SermonTracker
 					for(int i = 0; i < data.Length; i++)
 						data[i] = data[i].Trim('"');
 
-
 					Data.SermonData newData = new Data.SermonData(Program.GetConnectionString());
 					newData.Title = data[0];
 					newData.Scriptures = data[1];
