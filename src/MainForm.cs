@@ -455,8 +455,9 @@ namespace PrisaVan.SermonTracker
 				// reference from the tag
 				data = (Data.SermonData)lvSermons.Items[index].Tag;
 
-				// display...
-				DisplaySermonForm(data);
+				// display once the tap is over: under Mono a dialog opened inside the list's mouse
+				// handling leaves the tap pending, and the next tap on the list opens it again.
+				BeginInvoke(new MethodInvoker(delegate { DisplaySermonForm(data); }));
 			}
 		}
 

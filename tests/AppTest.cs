@@ -139,6 +139,15 @@ namespace PrisaVan.SermonTracker.Tests
             return Get<ListView>(main, "lvSermons");
         }
 
+        /// <summary>
+        /// Taps a row, which opens its sermon once the tap is handled.
+        /// </summary>
+        protected static void Tap(MainForm main, int row)
+        {
+            List(main).Items[row].Selected = true;
+            Application.DoEvents();
+        }
+
         protected static string[] Titles(MainForm main)
         {
             return List(main).Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();

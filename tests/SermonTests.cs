@@ -54,7 +54,7 @@ namespace PrisaVan.SermonTracker.Tests
             Data.SermonData data = Sermon("Salt and Light", "2026-02-01", "Matthew 5:13", "Be seen", true, "Abbott, Grace");
             using (MainForm main = Start())
             {
-                WithDialogs(() => List(main).Items[0].Selected = true, delegate(Form sermon)
+                WithDialogs(() => Tap(main, 0), delegate(Form sermon)
                 {
                     Assert.Equal("Salt and Light", Get<TextBox>(sermon, "txtTitle").Text);
                     Assert.Equal("Matthew 5:13", Get<TextBox>(sermon, "txtScripture").Text);
@@ -67,7 +67,7 @@ namespace PrisaVan.SermonTracker.Tests
                 });
                 Assert.Equal(new[] { "Salt of the Earth" }, Titles(main));
 
-                WithDialogs(() => List(main).Items[0].Selected = true, delegate(Form sermon)
+                WithDialogs(() => Tap(main, 0), delegate(Form sermon)
                 {
                     Get<TextBox>(sermon, "txtTitle").Text = string.Empty;
                     Get<TextBox>(sermon, "txtNotes").Text = "Lost";
