@@ -65,6 +65,8 @@ namespace PrisaVan.SermonTracker
 			ContactFolder folder = _session.Contacts;
 			cbxSpeaker.BeginUpdate();
 			cbxSpeaker.Items.Clear();
+			// Windows empties the box's text with its items; Mono keeps the old speaker's name.
+			cbxSpeaker.Text = string.Empty;
 			// The blank first entry means no speaker; SaveData then stores null because a string
 			// is not a Contact.
 			cbxSpeaker.Items.Add(string.Empty);

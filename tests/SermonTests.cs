@@ -87,9 +87,11 @@ namespace PrisaVan.SermonTracker.Tests
                 {
                     Get<TextBox>(sermon, "txtTitle").Text = "First Fruits";
                     Get<TextBox>(sermon, "txtNotes").Text = "Give";
+                    Get<ComboBox>(sermon, "cbxSpeaker").SelectedIndex = 1;
                     Click(sermon, "mnuNew");
                     Assert.Equal(Properties.Resources.NoTitle, Get<TextBox>(sermon, "txtTitle").Text);
                     Assert.Equal(string.Empty, Get<TextBox>(sermon, "txtNotes").Text);
+                    Assert.Equal(string.Empty, Get<ComboBox>(sermon, "cbxSpeaker").Text);
                     // Unchanged, the blank sermon is not asked about.
                     Click(sermon, "mnuNew");
                     sermon.Close();
