@@ -7,7 +7,7 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
 {
-    public class SqlCeConnection : IDisposable
+    public class SqlCeConnection
     {
         private readonly SqliteConnection _connection;
 
@@ -34,11 +34,6 @@ namespace System.Data.SqlServerCe
         public SqlCeCommand CreateCommand()
         {
             return new SqlCeCommand(_connection.CreateCommand());
-        }
-
-        public void Dispose()
-        {
-            _connection.Dispose();
         }
 
         /// <summary>
@@ -87,11 +82,6 @@ namespace System.Data.SqlServerCe
         {
             BindParameters();
             return _command.ExecuteNonQuery();
-        }
-
-        public SqlCeDataReader ExecuteReader()
-        {
-            return ExecuteReader(CommandBehavior.Default);
         }
 
         public SqlCeDataReader ExecuteReader(CommandBehavior behavior)
