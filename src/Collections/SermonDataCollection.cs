@@ -105,8 +105,10 @@ namespace PrisaVan.SermonTracker.Collections
             data.Title = reader.GetString(Program.OrdinalTitle);
             data.SermonDate = reader.GetDateTime(Program.OrdinalDate);
 
-            if (!reader.IsDBNull(Program.OrdinalSpeakerID) && reader.GetString(Program.OrdinalSpeakerID) != string.Empty)
-                data.SetSpeaker(reader.GetString(Program.OrdinalSpeakerID));
+            // Save writes an empty speaker_oid when there is no speaker.
+            string speakerId = reader.IsDBNull(Program.OrdinalSpeakerID) ? string.Empty : reader.GetString(Program.OrdinalSpeakerID);
+            if (speakerId != string.Empty)
+                data.SetSpeaker(speakerId);
 
             if (!reader.IsDBNull(Program.OrdinalScriptures))
                 data.Scriptures = reader.GetString(Program.OrdinalScriptures);
