@@ -115,7 +115,7 @@ namespace PrisaVan.SermonTracker
 				txtTitle.Focus();
 				txtTitle.SelectAll();
 			}
-			// Filling the text boxes above raises TextChanged, so the flag is reset only after
+			// Filling the fields above raises their change events, so the flag is reset only after
 			// every field is set.
 			_dirty = false;
 		}
@@ -185,7 +185,7 @@ namespace PrisaVan.SermonTracker
 			chkBookmark.Checked = false;
 			dtpSermon.Value = DateTime.Now;
 			PopulateSpeakers();		
-			// Resetting the fields raised TextChanged; the blank entry starts clean.
+			// Resetting the fields raised their change events; the blank entry starts clean.
 			_dirty = false;
 		}
 
@@ -392,6 +392,7 @@ namespace PrisaVan.SermonTracker
             this.chkBookmark.Size = new System.Drawing.Size(100, 20);
             this.chkBookmark.TabIndex = 20;
             this.chkBookmark.Text = "Bookmark";
+            this.chkBookmark.CheckedChanged += new System.EventHandler(this.OnTextChanged);
             // 
             // dtpSermon
             // 
@@ -401,6 +402,7 @@ namespace PrisaVan.SermonTracker
             this.dtpSermon.Name = "dtpSermon";
             this.dtpSermon.Size = new System.Drawing.Size(177, 22);
             this.dtpSermon.TabIndex = 19;
+            this.dtpSermon.ValueChanged += new System.EventHandler(this.OnTextChanged);
             // 
             // label4
             // 

@@ -75,6 +75,20 @@ namespace PrisaVan.SermonTracker.Tests
                 });
                 Assert.Equal(new[] { "Salt of the Earth" }, Titles(main));
                 Assert.Equal("Be seen", Loaded(data.ID).Notes);
+
+                // A change of the date alone, or of the bookmark alone, is an edit too.
+                WithDialogs(() => Tap(main, 0), delegate(Form sermon)
+                {
+                    Get<DateTimePicker>(sermon, "dtpSermon").Value = new DateTime(2026, 2, 8);
+                    sermon.Close();
+                });
+                Assert.Equal(new DateTime(2026, 2, 8), Loaded(data.ID).SermonDate.Date);
+                WithDialogs(() => Tap(main, 0), delegate(Form sermon)
+                {
+                    Get<CheckBox>(sermon, "chkBookmark").Checked = false;
+                    sermon.Close();
+                });
+                Assert.False(Loaded(data.ID).Bookmarked);
             }
         }
 
