@@ -280,12 +280,16 @@ namespace PrisaVan.SermonTracker
 		private void mnuSpeakers_Click(object sender, System.EventArgs e)
 		{
 			SpeakersDialog dlg = new SpeakersDialog();
+			// Refilling the box reselects the data's speaker and raises SelectedIndexChanged, so the
+			// speaker chosen so far is handed to the data first, and the flag is kept as it was.
+			bool dirty = _dirty;
+			_data.Speaker = cbxSpeaker.SelectedItem as Contact;
 			sip.Enabled = false;
 			dlg.ShowDialog();
+			dlg.Dispose();
 			PopulateSpeakers();
 			sip.Enabled = true;
-			_dirty = false; // New speaker causes form to think it is dirty
-							// Nothing else changes, so clobbering it here shouldn't be a problem.
+			_dirty = dirty;
 		}
 
 		private void SermonForm_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)

@@ -81,14 +81,20 @@ namespace PrisaVan.SermonTracker.Tests
                 {
                     ComboBox speaker = Get<ComboBox>(sermon, "cbxSpeaker");
                     Assert.Equal(new[] { "", "Abbott, Grace", "Pastor Tom" }, speaker.Items.Cast<object>().Select(item => item.ToString()));
+                    Get<TextBox>(sermon, "txtTitle").Text = "Chosen";
+                    speaker.SelectedIndex = 2;
                     Click(sermon, "mnuSpeakers");
                     Assert.Equal(new[] { "", "Abbott, Grace", "Brenner, Paul", "Pastor Tom" }, speaker.Items.Cast<object>().Select(item => item.ToString()));
+                    // The title and speaker chosen before Speakers stay, and are saved on close.
+                    Assert.Equal("Pastor Tom", speaker.SelectedItem.ToString());
                     sermon.Close();
                 }, delegate(Form speakers)
                 {
                     Press(Panels(speakers)[1]);
                     speakers.Close();
                 });
+                Assert.Equal(new[] { "Chosen" }, Titles(main));
+                Assert.Equal("Pastor Tom", ((Data.SermonData)List(main).Items[0].Tag).Speaker.FileAs);
             }
         }
     }
