@@ -168,7 +168,8 @@ namespace PrisaVan.SermonTracker
 
 		private void mnuNew_Click(object sender, System.EventArgs e)
 		{
-			if ( _dirty )
+			// As on close, an entry with an empty title is not saved, so it is not asked about.
+			if ( _dirty && txtTitle.Text != string.Empty )
 			{
 				DialogResult res = MessageBox.Show( Properties.Resources.SaveText, Properties.Resources.SaveCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1 );
 				if ( res == DialogResult.Yes )

@@ -106,8 +106,11 @@ namespace PrisaVan.SermonTracker.Tests
                     Assert.Equal(Properties.Resources.NoTitle, Get<TextBox>(sermon, "txtTitle").Text);
                     Assert.Equal(string.Empty, Get<TextBox>(sermon, "txtNotes").Text);
                     Assert.Equal(string.Empty, Get<ComboBox>(sermon, "cbxSpeaker").Text);
-                    // Unchanged, the blank sermon is not asked about.
+                    // Unchanged, the blank sermon is not asked about; nor is one whose title is emptied.
                     Click(sermon, "mnuNew");
+                    Get<TextBox>(sermon, "txtTitle").Text = string.Empty;
+                    Click(sermon, "mnuNew");
+                    Assert.Equal(Properties.Resources.NoTitle, Get<TextBox>(sermon, "txtTitle").Text);
                     sermon.Close();
                 }, Answer(DialogResult.Yes, text => Assert.Equal(Properties.Resources.SaveText, text)));
                 Assert.Equal(new[] { "First Fruits" }, Titles(main));
