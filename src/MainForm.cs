@@ -322,6 +322,7 @@ namespace PrisaVan.SermonTracker
 		{
 			SermonForm frmSermon = new SermonForm(data);
 			frmSermon.ShowDialog();
+			frmSermon.Dispose();
 			// The list is reloaded after the dialog closes so that saves and edits made in it
 			// appear.
 			PopulateList();
@@ -614,6 +615,7 @@ namespace PrisaVan.SermonTracker
 			// Pending messages are processed before the modal dialog opens.
 			System.Windows.Forms.Application.DoEvents();
 			dlg.ShowDialog();
+			dlg.Dispose();
 		}
 
 		private void mnuAbout_Click(object sender, System.EventArgs e)
