@@ -303,7 +303,9 @@ namespace PrisaVan.SermonTracker
             Graphics g = e.Graphics;
 
             // Draw a line under the company label
-            g.DrawLine(new Pen(Color.Black), this.lblCompany.Left, this.lblCompany.Bottom, this.lblCompany.Left + this.lblCompany.Width, this.lblCompany.Bottom);
+            Pen pen = new Pen(Color.Black);
+            g.DrawLine(pen, this.lblCompany.Left, this.lblCompany.Bottom, this.lblCompany.Left + this.lblCompany.Width, this.lblCompany.Bottom);
+            pen.Dispose();
         }
 
         /// <summary>

@@ -165,16 +165,18 @@ namespace PrisaVan.SermonTracker
         {
             Font tempFont = new Font("Tahoma", 9F, FontStyle.Bold);
             SolidBrush brush = new SolidBrush(SystemColors.ControlText);
+            Pen pen = new Pen(Color.Black);
 
             g.DrawString(caption, tempFont,
                           brush, 4, 2);
             // The rule sits at y = 20, just below text drawn from y = 2, across the given width.
-            g.DrawLine(new Pen(Color.Black), 0, 20, width, 20);
+            g.DrawLine(pen, 0, 20, width, 20);
 
             // The following code is explicitly called after all painting has occured 
             // is _very_ important! We need to get rid of these custom objects.
             tempFont.Dispose();
             brush.Dispose();
+            pen.Dispose();
         }
 
         /// <summary>

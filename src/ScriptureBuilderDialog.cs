@@ -337,7 +337,9 @@ namespace PrisaVan.SermonTracker
             // Draws a gray rule 10 pixels below the top of the "Book" label, from its right edge
             // to the right edge of the form.
             int yAxis = lblBook.Top + 10;
-            e.Graphics.DrawLine(new Pen(Color.Gray), lblBook.Right, yAxis, this.ClientSize.Width, yAxis);
+            Pen pen = new Pen(Color.Gray);
+            e.Graphics.DrawLine(pen, lblBook.Right, yAxis, this.ClientSize.Width, yAxis);
+            pen.Dispose();
         }
         private void mnuDone_Click(object sender, System.EventArgs e)
         {
