@@ -276,7 +276,7 @@ namespace PrisaVan.SermonTracker.Data
                 cmd.Parameters.Add("@id", SqlDbType.Int).Value = id;
 
                 // CloseConnection makes closing the reader also close the connection, so conn is
-                // never closed separately.
+                // closed separately only when no reader was made.
                 reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
 
                 if( reader.Read() )
@@ -310,14 +310,17 @@ namespace PrisaVan.SermonTracker.Data
 
                     if( !reader.IsDBNull(5) )
                         _bookmarked = reader.GetBoolean(5);
-
-                    reader.Close();
                 }
+
+                reader.Close();
             }
             catch(Exception e)
             {
                 if( reader != null )
                     reader.Close();
+
+                if( conn != null && conn.State != ConnectionState.Closed )
+                    conn.Close();
 
                 throw new SermonDataException(e.Message, e);
             }
@@ -511,13 +514,18 @@ namespace PrisaVan.SermonTracker.Data
 
             reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
 
-            if (reader.Read())
+            try
             {
-                // The value is read as a 64-bit integer and narrowed to int.
-                id = (int)reader.GetInt64(0);
+                if (reader.Read())
+                {
+                    // The value is read as a 64-bit integer and narrowed to int.
+                    id = (int)reader.GetInt64(0);
+                }
             }
-            
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
 
             return id;
         }
