@@ -89,6 +89,9 @@ namespace PrisaVan.SermonTracker
                                                IntPtr StartInfo,
                                                ref PROCESS_INFORMATION procInfo);
 
+        [DllImport("coredll.dll", SetLastError = true)]
+        public extern static bool CloseHandle(IntPtr Handle);
+
         public struct PROCESS_INFORMATION
         {
             public IntPtr hProcess;
@@ -208,6 +211,9 @@ namespace PrisaVan.SermonTracker
                          IntPtr.Zero, IntPtr.Zero,
                          false, 0, IntPtr.Zero,
                          null, IntPtr.Zero, ref info);
+           // The new process's handles are not kept, so they are closed at once.
+           CloseHandle(info.hProcess);
+           CloseHandle(info.hThread);
         }
     }
 }

@@ -42,3 +42,10 @@ int CreateProcess(const uint16_t *imageName, const uint16_t *cmdLine, void *proc
 	free(line);
 	return failed ? 0 : 1;
 }
+
+/* CreateProcess hands out no handles, so none is ever open here, and closing one fails as for a
+ * handle that is not open. */
+int CloseHandle(void *handle)
+{
+	return 0;
+}
