@@ -226,9 +226,9 @@ namespace PrisaVan.SermonTracker.Data
                 cmd = conn.CreateCommand();
 
                 cmd.CommandType = CommandType.Text;
-                cmd.CommandText = "Delete From SermonData Where sermon_id = @id";
+                cmd.CommandText = Program.SqlDeleteSermon;
 
-                cmd.Parameters.Add("@id", SqlDbType.Int).Value = id;
+                cmd.Parameters.Add(Program.TrackerParamID, SqlDbType.Int).Value = id;
 
                 // True only if at least one row was removed; an ID with no matching row returns
                 // false without throwing.
@@ -268,12 +268,11 @@ namespace PrisaVan.SermonTracker.Data
 
                 conn.Open();
 
-                String select = "Select speaker_oid, sermon_title, sermon_date, sermon_scripture, sermon_notes, bookmarked From SermonData Where sermon_id = @id";
                 SqlCeCommand cmd = conn.CreateCommand();
 
                 cmd.CommandType = CommandType.Text;
-                cmd.CommandText = select;
-                cmd.Parameters.Add("@id", SqlDbType.Int).Value = id;
+                cmd.CommandText = "Select speaker_oid, sermon_title, sermon_date, sermon_scripture, sermon_notes, bookmarked From SermonData Where sermon_id = @id";
+                cmd.Parameters.Add(Program.TrackerParamID, SqlDbType.Int).Value = id;
 
                 // CloseConnection makes closing the reader also close the connection, so conn is
                 // closed separately only when no reader was made.
@@ -350,11 +349,11 @@ namespace PrisaVan.SermonTracker.Data
                     // ID 0 selects an insert; any other ID updates the row with that sermon_id.
                     if (_id == 0)
                     {
-                        commandText = "Insert Into SermonData (speaker_oid, sermon_title, sermon_date, sermon_scripture, sermon_notes, bookmarked) Values (@speaker_oid, @sermon_title, @sermon_date, @sermon_scripture, @sermon_notes, @bookmarked)";
+                        commandText = Program.SqlInsertSermon;
                     }
                     else
                     {
-                        commandText = "Update SermonData Set speaker_oid = @speaker_oid, sermon_title = @sermon_title, sermon_date = @sermon_date, sermon_scripture = @sermon_scripture, sermon_notes = @sermon_notes, bookmarked = @bookmarked Where sermon_id = @id";
+                        commandText = Program.SqlUpdateSermon;
                     }
 
                     cmd = conn.CreateCommand();
@@ -363,22 +362,22 @@ namespace PrisaVan.SermonTracker.Data
                     cmd.CommandText = commandText;
 
                     if (_speaker != null)
-                        cmd.Parameters.Add("@speaker_oid", SqlDbType.NVarChar).Value = _speaker.FileAs;
+                        cmd.Parameters.Add(Program.TrackerParamSpeakerID, SqlDbType.NVarChar).Value = _speaker.FileAs;
                     else
-                        cmd.Parameters.Add("@speaker_oid", SqlDbType.NVarChar).Value = string.Empty;
+                        cmd.Parameters.Add(Program.TrackerParamSpeakerID, SqlDbType.NVarChar).Value = string.Empty;
 
-                    cmd.Parameters.Add("@sermon_title", SqlDbType.NVarChar).Value = _title;
-                    cmd.Parameters.Add("@sermon_date", SqlDbType.DateTime).Value = _date;
-                    cmd.Parameters.Add("@sermon_scripture", SqlDbType.NVarChar).Value = _scriptures;
-                    cmd.Parameters.Add("@sermon_notes", SqlDbType.NText).Value = _notes;
+                    cmd.Parameters.Add(Program.TrackerParamTitle, SqlDbType.NVarChar).Value = _title;
+                    cmd.Parameters.Add(Program.TrackerParamDate, SqlDbType.DateTime).Value = _date;
+                    cmd.Parameters.Add(Program.TrackerParamScriptures, SqlDbType.NVarChar).Value = _scriptures;
+                    cmd.Parameters.Add(Program.TrackerParamNotes, SqlDbType.NText).Value = _notes;
                     // The flag is sent as 1 or 0 to fit the bit column.
-                    cmd.Parameters.Add("@bookmarked", SqlDbType.Bit).Value = _bookmarked ? 1 : 0;
+                    cmd.Parameters.Add(Program.TrackerParamBookmarked, SqlDbType.Bit).Value = _bookmarked ? 1 : 0;
 
                     if (_id != 0)
                     {
                         // The @id parameter is added only for updates, since the insert text has
                         // no @id placeholder.
-                        cmd.Parameters.Add("@id", SqlDbType.BigInt).Value = _id;
+                        cmd.Parameters.Add(Program.TrackerParamID, SqlDbType.BigInt).Value = _id;
                         rows = cmd.ExecuteNonQuery();
                     }
                     else
@@ -434,46 +433,46 @@ namespace PrisaVan.SermonTracker.Data
 
             //
             // title
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
             sb.Append(_title);
-            sb.Append("\"");
-            sb.Append(",");
+            sb.Append(Program.DoubleQuote);
+            sb.Append(Program.Comma);
             
             //
             // scriptures
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
             sb.Append(_scriptures);
-            sb.Append("\"");
-            sb.Append(",");
+            sb.Append(Program.DoubleQuote);
+            sb.Append(Program.Comma);
             
             //
             // speaker
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
             if (_speaker != null)
                 sb.Append(_speaker.FileAs);
-            sb.Append("\"");
-            sb.Append(",");
+            sb.Append(Program.DoubleQuote);
+            sb.Append(Program.Comma);
 
             //
             // date
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
             sb.Append(_date.ToString());
-            sb.Append("\"");
-            sb.Append(",");
+            sb.Append(Program.DoubleQuote);
+            sb.Append(Program.Comma);
 
             //
             // bookmarked
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
             // The flag is written as bool.TrueString or bool.FalseString.
             sb.Append(_bookmarked ? bool.TrueString : bool.FalseString);
-            sb.Append("\"");
-            sb.Append(",");
+            sb.Append(Program.DoubleQuote);
+            sb.Append(Program.Comma);
 
             //
             // notes
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
             sb.Append(_notes);
-            sb.Append("\"");
+            sb.Append(Program.DoubleQuote);
 
             return sb.ToString();
         }
@@ -496,21 +495,21 @@ namespace PrisaVan.SermonTracker.Data
             _dirty = false;
         }
 
-        int GetNewId(string conection)
+        int GetNewId(string connection)
         {
             SqlCeConnection conn;
             SqlCeCommand cmd;
             SqlCeDataReader reader = null;
             int id = 0;
 
-            conn = new SqlCeConnection(conection);
+            conn = new SqlCeConnection(connection);
             conn.Open();
 
             cmd = conn.CreateCommand();
             cmd.CommandType = CommandType.Text;
             // The highest existing ID is taken as the newest row's ID; an empty table returns a
             // null value, which GetInt64 cannot read.
-            cmd.CommandText = "Select max(sermon_id) From SermonData";
+            cmd.CommandText = Program.SqlSelectLastId;
 
             reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
 
