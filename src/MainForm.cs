@@ -400,7 +400,7 @@ namespace PrisaVan.SermonTracker
 
 			// The stored choice overrides the designer default of Title. With no stored value it
 			// is Date, and names are matched ignoring case.
-			string strValue = (string)Program.GetRegistryValue("SortBy", SortByType.Date.ToString());
+			string strValue = (string)Program.GetRegistryValue(Program.RegDataSortBy, SortByType.Date.ToString());
 			SortByType sortBy = (SortByType)Enum.Parse(typeof(SortByType), strValue, true);
 
 			if (sortBy == SortByType.Date)
@@ -409,7 +409,7 @@ namespace PrisaVan.SermonTracker
 				SetSortByCheck(mnuTitle);
 
 			// With no stored filter the default is AllSermons.
-			strValue = (string)Program.GetRegistryValue("FilterBy", FilterByType.AllSermons.ToString());
+			strValue = (string)Program.GetRegistryValue(Program.RegDataFilterBy, FilterByType.AllSermons.ToString());
 			FilterByType filterBy = (FilterByType)Enum.Parse(typeof(FilterByType), strValue, true);
 
 			switch(filterBy)
@@ -467,7 +467,7 @@ namespace PrisaVan.SermonTracker
 			if (!mnuTitle.Checked)
 			{
 				SetSortByCheck(mnuTitle);
-				Program.SetRegistryValue("SortBy", SortByType.Title);
+				Program.SetRegistryValue(Program.RegDataSortBy, SortByType.Title);
 				PopulateList();
 			}
 		}
@@ -477,7 +477,7 @@ namespace PrisaVan.SermonTracker
 			if (!mnuDate.Checked)
 			{
 				SetSortByCheck(mnuDate);
-				Program.SetRegistryValue("SortBy", SortByType.Date);
+				Program.SetRegistryValue(Program.RegDataSortBy, SortByType.Date);
 				PopulateList();
 			}
 		}
@@ -491,7 +491,7 @@ namespace PrisaVan.SermonTracker
 			if (!item.Checked)
 			{
 				SetFilterByCheck(item);
-				Program.SetRegistryValue("FilterBy", GetFilterBy());
+				Program.SetRegistryValue(Program.RegDataFilterBy, GetFilterBy());
 				PopulateList();
 			}
 		}
@@ -542,7 +542,7 @@ namespace PrisaVan.SermonTracker
 			{
 				string s = (string)ido.GetData(DataFormats.StringFormat, true);
 
-				string[] data = s.Split(',');
+				string[] data = s.Split(Program.CommaChar);
 
 				// The text must split into exactly six comma-separated fields: title, scriptures,
 				// speaker, date, bookmarked, notes, each in the double quotes that Copy writes.

@@ -72,7 +72,7 @@ namespace PrisaVan.SermonTracker
 			cbxSpeaker.Items.Add(string.Empty);
 			foreach(Contact item in folder.Items)
 			{
-				if ( item.Categories.IndexOf("Speaker") != -1 )
+				if ( item.Categories.IndexOf(Program.SpeakerCategory) != -1 )
 				{
 					cbxSpeaker.Items.Add(item);
 					// Contacts are matched by FileAs, so the earlier choice is reselected only if

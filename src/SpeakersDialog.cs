@@ -165,7 +165,7 @@ namespace PrisaVan.SermonTracker
                     SpeakerPanel objSpeaker;
                     // A contact counts as a speaker if "Speaker" appears in its category string.
                     // Its panel then offers Remove, otherwise Add.
-                    if (objContact.Categories.IndexOf("Speaker") != -1)
+                    if (objContact.Categories.IndexOf(Program.SpeakerCategory) != -1)
                     {
                         objSpeaker = new SpeakerPanel(objContact.FileAs, SpeakerOperationType.Remove);
                     }
@@ -212,7 +212,6 @@ namespace PrisaVan.SermonTracker
         private void SpeakerPanel_Click(object sender, SpeakerOperationEventArgs e)
         {
             SpeakerPanel speaker = (SpeakerPanel)sender;
-            string speakerCategory = "Speaker";
             using (OutlookSession objOutlook = new OutlookSession())
             {
                 ContactFolder objContacts = objOutlook.Contacts;
@@ -229,12 +228,12 @@ namespace PrisaVan.SermonTracker
                         // Otherwise "Family" becomes "Family,Speaker".
                         if (objContact.Categories == string.Empty)
                         {
-                            objContact.Categories = speakerCategory;
+                            objContact.Categories = Program.SpeakerCategory;
                         }
                         else
                         {
-                            objContact.Categories += ",";
-                            objContact.Categories += speakerCategory;
+                            objContact.Categories += Program.Comma;
+                            objContact.Categories += Program.SpeakerCategory;
                         }
                         speaker.Operation = SpeakerOperationType.Remove;
                     }
@@ -243,20 +242,20 @@ namespace PrisaVan.SermonTracker
                         // Rebuilds the list from every entry that is not exactly "Speaker", with a
                         // comma after each one. For example "Family,Speaker,Work" gives
                         // "Family,Work,", and the trim below makes it "Family,Work".
-                        string[] categories = objContact.Categories.Split(',');
+                        string[] categories = objContact.Categories.Split(Program.CommaChar);
                         objContact.Categories = string.Empty;
                         foreach (string category in categories)
                         {
-                            if (category != speakerCategory)
+                            if (category != Program.SpeakerCategory)
                             {
                                 objContact.Categories += category;
-                                objContact.Categories += ",";
+                                objContact.Categories += Program.Comma;
                             }
 
                         }
                         // Drops the trailing comma. When "Speaker" was the only category the list
                         // is empty, no comma is found, and it stays empty.
-                        i = objContact.Categories.LastIndexOf(",");
+                        i = objContact.Categories.LastIndexOf(Program.Comma);
                         if (i != -1)
                         {
                             objContact.Categories = objContact.Categories.Substring(0, i);
