@@ -337,7 +337,7 @@ namespace PrisaVan.SermonTracker
 			// Radio-style check: only the given item is checked and every other entry, separators
 			// included, is cleared.
 			foreach (MenuItem menuItem in mnuFilterBy.MenuItems)
-				menuItem.Checked = (menuItem == item) ? true : false;
+				menuItem.Checked = (menuItem == item);
 		}
 
 		/// <summary>
@@ -347,7 +347,7 @@ namespace PrisaVan.SermonTracker
 		private void SetSortByCheck(MenuItem item)
 		{
 			foreach (MenuItem menuItem in mnuSortBy.MenuItems)
-				menuItem.Checked = (menuItem == item) ? true : false;
+				menuItem.Checked = (menuItem == item);
 		}
 
 		/// <summary>

@@ -299,12 +299,9 @@ namespace PrisaVan.SermonTracker
                     {
                         showRemove = true;
                     }
-                    if (showAdd)
+                    if (showAdd && showRemove)
                     {
-                        if (showRemove)
-                        {
-                            break;
-                        }
+                        break;
                     }
                 }
             }
