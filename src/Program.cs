@@ -141,7 +141,7 @@ namespace PrisaVan.SermonTracker
             key.Close();
         }
 
-        public static Contact GetSpeaker(string customerId)
+        public static Contact GetSpeaker(string speakerId)
         {
             using (OutlookSession session = new OutlookSession())
             {
@@ -154,10 +154,10 @@ namespace PrisaVan.SermonTracker
                 contacts = session.Contacts;
                 // Find gives a negative index when no contact matches. In that case null is
                 // returned, and callers must handle a missing speaker.
-                int indexOfCustomer = contacts.Items.Find(propertyDesc, customerId);
-                if (indexOfCustomer >= 0)
+                int indexOfSpeaker = contacts.Items.Find(propertyDesc, speakerId);
+                if (indexOfSpeaker >= 0)
                 {
-                    contact = contacts.Items[indexOfCustomer];
+                    contact = contacts.Items[indexOfSpeaker];
                 }
 
                 return contact;
