@@ -1,5 +1,3 @@
-using Microsoft.WindowsMobile.PocketOutlook;
-
 namespace PrisaVan.SermonTracker
 {
     /// <summary>
